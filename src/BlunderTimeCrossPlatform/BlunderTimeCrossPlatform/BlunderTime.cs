@@ -258,7 +258,7 @@ namespace BlunderTimeCrossPlatform
 			{
 				using (StreamReader sr = new StreamReader("SoundOptions.txt"))
 				{
-					string[] lines = sr.ReadToEnd().Split("\r\n");
+					string[] lines = sr.ReadToEnd().Split('\n');
 					if (lines.Length == 2)
 					{
 						if (lines[0].Contains("SFX: "))
@@ -414,7 +414,7 @@ namespace BlunderTimeCrossPlatform
 				NewBoard();
 				needsNewBoard = false;
 			}
-			if (againstAI && currentScreen == Screens.game && turn % 2 == 0 && !isCheckmate && !isStalemate)
+			if (againstAI && currentScreen == Screens.game && turn % 2 == 0 && !isCheckmate && !isStalemate && !gameLogicHelper.drawPawnPromotion)
 			{
 				if (gameLogicHelper.selectTurn)
 				{
@@ -764,6 +764,7 @@ namespace BlunderTimeCrossPlatform
 
 		public enum Screens
 		{
+			stateButton,
 			loading,
 			menu,
 			game,
