@@ -41,5 +41,26 @@ namespace BlunderTimeCrossPlatform.Tests
             Assert.Equal(2, changed.Length);
             Assert.All(changed, square => Assert.True(game.Board().pieceIDs[square] < 10));
         }
+
+        [Fact]
+        public void TheComputerWaitsWhileItsPawnsPromotionIsChosen()
+        {
+            Chessboard board = game.Place(new King(60, 16), new Pawn(48, 1) { hasMoved = true }, new King(7, 6));
+            BlunderTime.currentScreen = BlunderTime.Screens.game;
+            BlunderTime.againstAI = true;
+            BlunderTime.turn = 2;
+            board.whiteToMove = false;
+            Assert.True(game.Move(48, 56));
+            int[] waiting = (int[])board.pieceIDs.Clone();
+
+            for (int frame = 0; frame < 200; frame++)
+            {
+                game.Update(16);
+            }
+            BlunderTime.againstAI = false;
+
+            Assert.Equal(waiting, board.pieceIDs);
+            Assert.Equal(2, BlunderTime.turn);
+        }
     }
 }
