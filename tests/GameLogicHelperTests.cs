@@ -60,7 +60,7 @@ namespace BlunderTimeCrossPlatform.Tests
         }
 
         [Fact]
-        public void CastlingMovesTheRookAndIsRefusedThroughAnAttackedSquareOrOutOfCheck()
+        public void CastlingMovesTheRookAndIsRefusedOnlyThroughAnAttackedSquareOrOutOfCheck()
         {
             Chessboard board = game.Place(new King(60, 16), new Rook(56, 12), new Rook(63, 12), new Rook(2, 2), new King(4, 6));
 
@@ -73,6 +73,10 @@ namespace BlunderTimeCrossPlatform.Tests
 
             game.Place(new King(60, 16), new Rook(63, 12), new Rook(36, 2), new King(0, 6));
             Assert.False(game.Move(60, 62));
+
+            board = game.Place(new King(60, 16), new Rook(56, 12), new Rook(1, 2), new King(7, 6));
+            Assert.True(game.Move(60, 58));
+            Assert.Equal(12, board.pieceIDs[59]);
         }
 
         [Fact]
@@ -89,7 +93,7 @@ namespace BlunderTimeCrossPlatform.Tests
         }
 
         [Fact]
-        public void APawnOnTheLastRankStartsThePromotionBeforeTheTurnEnds()
+        public void APawnOnTheLastRankStartsThePromotionBeforeTheTurnEndsAndStaysThereWhenTheGameEnds()
         {
             game.Place(new King(60, 16), new Pawn(12, 11) { hasMoved = true }, new King(7, 6));
 
@@ -98,6 +102,14 @@ namespace BlunderTimeCrossPlatform.Tests
             Assert.Equal(4, game.Logic().currentSquareForPromotion);
             Assert.Equal(1, BlunderTime.turn);
             Assert.Equal(2, BlunderTime.gameStates.Count);
+
+            Chessboard board = game.Place(new King(13, 16), new Pawn(22, 11) { hasMoved = true }, new Pawn(8, 11) { hasMoved = true }, new King(7, 6));
+            BlunderTime.currentScreen = BlunderTime.Screens.game;
+            Assert.True(game.Move(8, 0));
+            Assert.True(BlunderTime.isStalemate);
+            game.Update(16);
+            Assert.Equal(11, board.pieceIDs[0]);
+            Assert.Equal(0, board.pieceIDs[8]);
         }
 
         [Fact]

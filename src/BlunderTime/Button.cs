@@ -143,5 +143,11 @@ namespace BlunderTimeCrossPlatform
         {
             this.X = (right - (right - left) / 2f - this.bounds.Width / 2f) / boxSize;
         }
+
+        // Method to center button vertically
+        public void CenterVertically(int top, int bottom, int boxSize)
+        {
+            this.Y = (bottom - (bottom - top) / 2f - this.bounds.Height / 2f) / boxSize;
+        }
     }
 }

@@ -372,7 +372,7 @@ namespace BlunderTimeCrossPlatform
 					}
 				}
 			}
-			if (isCheckmate || isStalemate)
+			if ((isCheckmate || isStalemate) && !gameLogicHelper.drawPawnPromotion)
 			{
 				chessboard.pieceIDs = gameStates[turn];
 				chessboard.piecesOnBoard = pieceStates[turn];

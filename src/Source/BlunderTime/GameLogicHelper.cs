@@ -74,7 +74,7 @@ namespace BlunderTimeCrossPlatform
             if (currentPiece is King king)
             {
                 List<int> attackedSquares = FindAttackedSquares(chessboard.pieceIDs, king.ID < 10);
-                castleValue = attackedSquares.Contains(square) ? 0 : king.CastleAllowed(chessboard.piecesOnBoard, chessboard.pieceIDs, attackedSquares);
+                castleValue = king.CastleAllowed(chessboard.piecesOnBoard, chessboard.pieceIDs, attackedSquares);
             }
             else if (currentPiece is Pawn pawn && possibleEnPassant)
             {

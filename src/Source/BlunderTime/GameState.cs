@@ -4,6 +4,7 @@ using System;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using System.Data;
+using System.Globalization;
 
 namespace BlunderTimeCrossPlatform
 {
@@ -29,7 +30,7 @@ namespace BlunderTimeCrossPlatform
                             List<(Texture2D texture, string x, string y, string maxWidth, string maxHeight, Color color)> fourCoordTexture,
                             List<(Button button, string xCoord, string yCoord, float scale)> twoCoordButton,
                             List<(Button button, string xCoord, string yCoord, string maxBoundaryWidth, string maxBoundaryHeight)> fourCoordButton,
-                            List<(SpriteFont sf, string message, string xCoord, string yCoord, string maxBoundaryHeight, string maxBoundaryWidth)> fourCoordString
+                            List<(SpriteFont sf, string message, string xCoord, string yCoord, string maxBoundaryWidth, string maxBoundaryHeight)> fourCoordString
                         )
         {
             this.buttonList = buttonList;
@@ -69,9 +70,9 @@ namespace BlunderTimeCrossPlatform
             {
                 foreach (var texItem in textureWidthHeightList)
                 {
-                    temp = texItem.x.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = texItem.x.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     x = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = texItem.y.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = texItem.y.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     y = Convert.ToInt32(evaluator.Compute(temp, null));
 
                     texture = texItem.texture;
@@ -86,13 +87,13 @@ namespace BlunderTimeCrossPlatform
                 foreach (var texItem in textureFullCenterWidthHeightList)
                 {
                     texture = texItem.texture;
-                    temp = texItem.x.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = texItem.x.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     x = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = texItem.y.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = texItem.y.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     y = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = texItem.maxWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = texItem.maxWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     maxWidth = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = texItem.maxHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = texItem.maxHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     maxHeight = Convert.ToInt32(evaluator.Compute(temp, null));
 
 
@@ -115,9 +116,9 @@ namespace BlunderTimeCrossPlatform
                 foreach (var buttonPositionScale in horizontallyCenteredButtonList)
                 {
                     var button = buttonPositionScale.button;
-                    temp = buttonPositionScale.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = buttonPositionScale.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int maxBoundaryWidth = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = buttonPositionScale.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = buttonPositionScale.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int yyy = Convert.ToInt32(evaluator.Compute(temp, null));
                     button.CenterHorizontally(maxBoundaryWidth, yyy, boxSize);
                     button.DrawButton(_spriteBatch, scale * buttonPositionScale.scale, boxSize);
@@ -129,6 +130,16 @@ namespace BlunderTimeCrossPlatform
                 foreach (var buttonPositionScale in fullyCenteredButtonList)
                 {
                     var button = buttonPositionScale.button;
+                    temp = buttonPositionScale.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    x = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = buttonPositionScale.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    y = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = buttonPositionScale.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    maxWidth = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = buttonPositionScale.maxBoundaryHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    maxHeight = Convert.ToInt32(evaluator.Compute(temp, null));
+                    button.CenterHorizontally(x, y, boxSize);
+                    button.CenterVertically(maxWidth, maxHeight, boxSize);
                     button.DrawButton(_spriteBatch, scale, boxSize);
                 }
             }
@@ -139,9 +150,9 @@ namespace BlunderTimeCrossPlatform
                 {
                     font = mWH.sf;
                     message = mWH.message;
-                    temp = mWH.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = mWH.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int xxx = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = mWH.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = mWH.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int yyy = Convert.ToInt32(evaluator.Compute(temp, null));
                     position = new Vector2(xxx, yyy);
                     _spriteBatch.DrawString(font, message, position, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 0);
@@ -155,11 +166,11 @@ namespace BlunderTimeCrossPlatform
                 {
                     font = mWH.sf;
                     message = mWH.message;
-                    temp = mWH.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = mWH.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int xxx = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = mWH.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = mWH.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int yyy = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = mWH.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = mWH.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     float maxBoundaryWidth = (float)Convert.ToDouble(evaluator.Compute(temp, null));
                     position = new Vector2(GameLogicHelper.CenterHorizontally(xxx, yyy, message, font, scale), maxBoundaryWidth);
                     _spriteBatch.DrawString(font, message, position, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 0);
@@ -172,7 +183,7 @@ namespace BlunderTimeCrossPlatform
                 foreach (var item in fontFullCenterList)
                 {
                     font = item.sf;
-                    temp = item.message.Replace("sfxVolume", BlunderTime.sfxVolume.ToString()).Replace("gameVolume", BlunderTime.gameVolume.ToString());
+                    temp = item.message.Replace("sfxVolume", BlunderTime.sfxVolume.ToString(CultureInfo.InvariantCulture)).Replace("gameVolume", BlunderTime.gameVolume.ToString(CultureInfo.InvariantCulture));
                     if (item.message != temp)
                     {
                         message = Convert.ToInt32(evaluator.Compute(temp, null)).ToString();
@@ -181,13 +192,13 @@ namespace BlunderTimeCrossPlatform
                     {
                         message = item.message;
                     }
-                    temp = item.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = item.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     x = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = item.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = item.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     y = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = item.maxBoundaryHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = item.maxBoundaryHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     maxHeight = (int)Convert.ToDouble(evaluator.Compute(temp, null));
-                    temp = item.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString()).Replace("boxSize", boxSize.ToString());
+                    temp = item.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     maxWidth = (int)Convert.ToDouble(evaluator.Compute(temp, null));
                     position = GameLogicHelper.FullCenter(x, y, maxWidth, maxHeight, message, font, scale);
                     _spriteBatch.DrawString(font, message, position, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 0);

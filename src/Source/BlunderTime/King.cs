@@ -66,11 +66,11 @@ namespace BlunderTimeCrossPlatform
 		{
 			int castle = 0;
 
-			if(!hasMoved)
+			if(!hasMoved && !attackedSquares.Contains(currentSquare))
 			{
 				if(ID == 6)
 				{
-					if(pieces[0] != null && !pieces[0].hasMoved && board[1]==0 && board[2]==0 && board[3]==0 && !attackedSquares.Contains(1) && !attackedSquares.Contains(2) && !attackedSquares.Contains(3))
+					if(pieces[0] != null && !pieces[0].hasMoved && board[1]==0 && board[2]==0 && board[3]==0 && !attackedSquares.Contains(2) && !attackedSquares.Contains(3))
 					{
 						castle += 1;
 						legalSquares.Add(2);
@@ -84,7 +84,7 @@ namespace BlunderTimeCrossPlatform
 				}
 				else
 				{
-					if(pieces[56] != null && !pieces[56].hasMoved && board[57]==0 && board[58]==0 && board[59]==0 && !attackedSquares.Contains(57) && !attackedSquares.Contains(58) && !attackedSquares.Contains(59))
+					if(pieces[56] != null && !pieces[56].hasMoved && board[57]==0 && board[58]==0 && board[59]==0 && !attackedSquares.Contains(58) && !attackedSquares.Contains(59))
 					{
 						castle += 1;
 						legalSquares.Add(58);
