@@ -123,6 +123,9 @@ namespace BlunderTimeCrossPlatform.Tests
             Assert.True(BlunderTime.isCheckmate);
             Assert.False(BlunderTime.isStalemate);
             Assert.Equal(60, game.Logic().someoneInCheck);
+            int[] mate = (int[])game.Board().pieceIDs.Clone();
+            game.Update(16);
+            Assert.Equal(mate, game.Board().pieceIDs);
 
             game.Place(new King(0, 6), new Queen(26, 15), new King(60, 16));
             Assert.True(game.Move(26, 10));
