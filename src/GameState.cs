@@ -15,22 +15,22 @@ namespace BlunderTimeCrossPlatform
         int vh;
         List<Button> buttonList;
         List<(SpriteFont sf, string message, string xCoord, string yCoord)> fontMessageWidthHeightList;
-        List<(SpriteFont sf, string message, string xCoord, string yCoord, string maxBoundaryWidth)> fontHorizontallyCenterWidthHeightList;
-        List<(SpriteFont sf, string message, string xCoord, string yCoord, string maxBoundaryWidth, string maxBoundaryHeight)> fontFullCenterList;
+        List<(SpriteFont sf, string message, string left, string right, string y)> fontHorizontallyCenterWidthHeightList;
+        List<(SpriteFont sf, string message, string left, string right, string top, string bottom)> fontFullCenterList;
         List<(Texture2D texture, string x, string y, Color color, float scale)> textureWidthHeightList;
-        List<(Texture2D texture, string x, string y, string maxWidth, string maxHeight, Color color)> textureFullCenterWidthHeightList;
-        List<(Button button, string xCoord, string yCoord, float scale)> horizontallyCenteredButtonList;
-        List<(Button button, string xCoord, string yCoord, string maxBoundaryWidth, string maxBoundaryHeight)> fullyCenteredButtonList;
+        List<(Texture2D texture, string left, string right, string top, string bottom, Color color)> textureFullCenterWidthHeightList;
+        List<(Button button, string left, string right, float scale)> horizontallyCenteredButtonList;
+        List<(Button button, string left, string right, string top, string bottom)> fullyCenteredButtonList;
 
         public GameState(
                             List<Button> buttonList,
                             List<(SpriteFont sf, string message, string xCoord, string yCoord)> twoCoordString,
-                            List<(SpriteFont sf, string message, string xCoord, string yCoord, string maxBoundaryWidth)> threeCordString,
+                            List<(SpriteFont sf, string message, string left, string right, string y)> threeCordString,
                             List<(Texture2D texture, string x, string y, Color color, float scale)> twoCoordTexture,
-                            List<(Texture2D texture, string x, string y, string maxWidth, string maxHeight, Color color)> fourCoordTexture,
-                            List<(Button button, string xCoord, string yCoord, float scale)> twoCoordButton,
-                            List<(Button button, string xCoord, string yCoord, string maxBoundaryWidth, string maxBoundaryHeight)> fourCoordButton,
-                            List<(SpriteFont sf, string message, string xCoord, string yCoord, string maxBoundaryWidth, string maxBoundaryHeight)> fourCoordString
+                            List<(Texture2D texture, string left, string right, string top, string bottom, Color color)> fourCoordTexture,
+                            List<(Button button, string left, string right, float scale)> twoCoordButton,
+                            List<(Button button, string left, string right, string top, string bottom)> fourCoordButton,
+                            List<(SpriteFont sf, string message, string left, string right, string top, string bottom)> fourCoordString
                         )
         {
             this.buttonList = buttonList;
@@ -57,8 +57,10 @@ namespace BlunderTimeCrossPlatform
 
             int x;
             int y;
-            int maxWidth;
-            int maxHeight;
+            int left;
+            int right;
+            int top;
+            int bottom;
 
             DataTable evaluator = new DataTable();
 
@@ -87,17 +89,17 @@ namespace BlunderTimeCrossPlatform
                 foreach (var texItem in textureFullCenterWidthHeightList)
                 {
                     texture = texItem.texture;
-                    temp = texItem.x.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    x = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = texItem.y.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    y = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = texItem.maxWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    maxWidth = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = texItem.maxHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    maxHeight = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = texItem.left.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    left = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = texItem.right.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    right = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = texItem.top.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    top = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = texItem.bottom.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    bottom = Convert.ToInt32(evaluator.Compute(temp, null));
 
 
-                    position = GameLogicHelper.FullCenterTexture(x, y, maxWidth, maxHeight, texture, scale);
+                    position = GameLogicHelper.FullCenterTexture(left, right, top, bottom, texture, scale);
                     var color = texItem.color;
                     _spriteBatch.Draw(texture, position, null, color, 0, new Vector2(0, 0), scale, SpriteEffects.None, 0);
                 }
@@ -116,11 +118,11 @@ namespace BlunderTimeCrossPlatform
                 foreach (var buttonPositionScale in horizontallyCenteredButtonList)
                 {
                     var button = buttonPositionScale.button;
-                    temp = buttonPositionScale.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    int maxBoundaryWidth = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = buttonPositionScale.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    int yyy = Convert.ToInt32(evaluator.Compute(temp, null));
-                    button.CenterHorizontally(maxBoundaryWidth, yyy, boxSize);
+                    temp = buttonPositionScale.left.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    left = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = buttonPositionScale.right.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    right = Convert.ToInt32(evaluator.Compute(temp, null));
+                    button.CenterHorizontally(left, right, boxSize);
                     button.DrawButton(_spriteBatch, scale * buttonPositionScale.scale, boxSize);
                 }
             }
@@ -130,16 +132,16 @@ namespace BlunderTimeCrossPlatform
                 foreach (var buttonPositionScale in fullyCenteredButtonList)
                 {
                     var button = buttonPositionScale.button;
-                    temp = buttonPositionScale.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    x = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = buttonPositionScale.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    y = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = buttonPositionScale.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    maxWidth = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = buttonPositionScale.maxBoundaryHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    maxHeight = Convert.ToInt32(evaluator.Compute(temp, null));
-                    button.CenterHorizontally(x, y, boxSize);
-                    button.CenterVertically(maxWidth, maxHeight, boxSize);
+                    temp = buttonPositionScale.left.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    left = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = buttonPositionScale.right.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    right = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = buttonPositionScale.top.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    top = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = buttonPositionScale.bottom.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    bottom = Convert.ToInt32(evaluator.Compute(temp, null));
+                    button.CenterHorizontally(left, right, boxSize);
+                    button.CenterVertically(top, bottom, boxSize);
                     button.DrawButton(_spriteBatch, scale, boxSize);
                 }
             }
@@ -166,13 +168,12 @@ namespace BlunderTimeCrossPlatform
                 {
                     font = mWH.sf;
                     message = mWH.message;
-                    temp = mWH.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    temp = mWH.left.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int xxx = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = mWH.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    temp = mWH.right.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
                     int yyy = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = mWH.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    float maxBoundaryWidth = (float)Convert.ToDouble(evaluator.Compute(temp, null));
-                    position = new Vector2(GameLogicHelper.CenterHorizontally(xxx, yyy, message, font, scale), maxBoundaryWidth);
+                    temp = mWH.y.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    position = new Vector2(GameLogicHelper.CenterHorizontally(xxx, yyy, message, font, scale), (float)Convert.ToDouble(evaluator.Compute(temp, null)));
                     _spriteBatch.DrawString(font, message, position, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 0);
 
                 }
@@ -192,15 +193,15 @@ namespace BlunderTimeCrossPlatform
                     {
                         message = item.message;
                     }
-                    temp = item.xCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    x = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = item.yCoord.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    y = Convert.ToInt32(evaluator.Compute(temp, null));
-                    temp = item.maxBoundaryHeight.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    maxHeight = (int)Convert.ToDouble(evaluator.Compute(temp, null));
-                    temp = item.maxBoundaryWidth.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
-                    maxWidth = (int)Convert.ToDouble(evaluator.Compute(temp, null));
-                    position = GameLogicHelper.FullCenter(x, y, maxWidth, maxHeight, message, font, scale);
+                    temp = item.left.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    left = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = item.right.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    right = Convert.ToInt32(evaluator.Compute(temp, null));
+                    temp = item.bottom.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    bottom = (int)Convert.ToDouble(evaluator.Compute(temp, null));
+                    temp = item.top.Replace("vw", vw.ToString()).Replace("vh", vh.ToString()).Replace("scale", scale.ToString(CultureInfo.InvariantCulture)).Replace("boxSize", boxSize.ToString());
+                    top = (int)Convert.ToDouble(evaluator.Compute(temp, null));
+                    position = GameLogicHelper.FullCenter(left, right, top, bottom, message, font, scale);
                     _spriteBatch.DrawString(font, message, position, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 0);
 
                 }
