@@ -88,7 +88,7 @@ namespace BlunderTimeCrossPlatform
 
 			boxSize = Math.Min(vw, vh) / 10;
 
-			#region Dictionnaries
+			#region Dictionaries
 
 
 			fontDict.Add("big", Content.Load<SpriteFont>("BigButtonFont"));
@@ -141,7 +141,7 @@ namespace BlunderTimeCrossPlatform
 			backgroundSound.Volume = 0.2f * gameVolume;
 			backgroundSound.Play();
 
-			#endregion Dictionnaries
+			#endregion Dictionaries
 
 			#region ScreenStates
 
@@ -167,76 +167,76 @@ namespace BlunderTimeCrossPlatform
 
 			buttonList = new List<Button>();
 			List<(Texture2D, string, string, string, string, Color)> rectangleList = new List<(Texture2D, string, string, string, string, Color)>();
-			List<(SpriteFont, string, string, string, string)> stringList1 = new List<(SpriteFont, string, string, string, string)>();
-			List<(SpriteFont, string, string, string)> stringList2 = new List<(SpriteFont, string, string, string)>();
+			List<(SpriteFont, string, string, string, string)> centeredStringList = new List<(SpriteFont, string, string, string, string)>();
+			stringList = new List<(SpriteFont, string, string, string)>();
 
 			buttonList.Add(buttonDict["BackButton"]);
 			rectangleList.Add((icon, "0", "vw", "0", "vh", new Color(20, 20, 20, 20)));
-			stringList1.Add((fontDict["big"], "Rules", "0", "vw", "0.5"));
-			stringList2.Add((fontDict["small"], "The rules are the basic chess rules.\nThe twist is, you can only see the squares you could move to.\n\nWhen you are lost, press the lightbulb.\nThis will grant you vision but you lose a turn.\n\nAt the end of the game you can analyse.\nTo do so, use the left/right arrow keys to navigate.\n\nToggle Fullscreen with F11", "1 * boxSize", "2 * boxSize"));
+			centeredStringList.Add((fontDict["big"], "Rules", "0", "vw", "0.5"));
+			stringList.Add((fontDict["small"], "The rules are the basic chess rules.\nThe twist is, you can only see the squares you could move to.\n\nWhen you are lost, press the lightbulb.\nThis will grant you vision but you lose a turn.\n\nAt the end of the game you can analyse.\nTo do so, use the left/right arrow keys to navigate.\n\nToggle Fullscreen with F11", "1 * boxSize", "2 * boxSize"));
 
-			GameState rules = new GameState(buttonList, stringList2, stringList1, null, rectangleList, null, null, null);
+			GameState rules = new GameState(buttonList, stringList, centeredStringList, null, rectangleList, null, null, null);
 
 			screensDict.Add("rules", rules);
 
 			buttonList = new List<Button>();
 			rectangleList = new List<(Texture2D, string, string, string, string, Color)>();
-			stringList1 = new List<(SpriteFont, string, string, string, string)>();
+			centeredStringList = new List<(SpriteFont, string, string, string, string)>();
 
 			rectangleList.Add((icon, "0", "vw", "0", "vh", new Color(20, 20, 20, 20)));
-			stringList1.Add((fontDict["big"], "Credits", "0", "vw", "0.5 * boxSize"));
-			stringList1.Add((fontDict["small"], "This is a Game by Alex Sample\n\nMMTB-2020 ST00000\n\nMMP1 Project at Example University", "0", "vw", "vh / 3"));
+			centeredStringList.Add((fontDict["big"], "Credits", "0", "vw", "0.5 * boxSize"));
+			centeredStringList.Add((fontDict["small"], "This is a Game by Alex Sample\n\nMMTB-2020 ST00000\n\nMMP1 Project at Example University", "0", "vw", "vh / 3"));
 			buttonList.Add(buttonDict["BackButton"]);
 			buttonList.Add(buttonDict["NextCreditsButton"]);
 
-			GameState credits = new GameState(buttonList, null, stringList1, null, rectangleList, null, null, null);
+			GameState credits = new GameState(buttonList, null, centeredStringList, null, rectangleList, null, null, null);
 
 			screensDict.Add("credits", credits);
 
 			buttonList = new List<Button>();
-			List<(SpriteFont, string, string, string, string)> stringList3 = new List<(SpriteFont, string, string, string, string)>();
-			List<(SpriteFont, string, string, string)> stringList4 = new List<(SpriteFont, string, string, string)>();
+			centeredStringList = new List<(SpriteFont, string, string, string, string)>();
+			stringList = new List<(SpriteFont, string, string, string)>();
 			rectangleList = new List<(Texture2D, string, string, string, string, Color)>();
 
-			stringList3.Add((fontDict["big"], "Credits", "0", "vw", "0.5 * boxSize"));
-			stringList4.Add((fontDict["small"], "Sound Effects: Ultimate Sound FX Bundle\n\nSound effects obtained from https://www.zapsplat.com\n\nBackground Music: Very Sad Cello Music by Sam Example\n\nChesspieces: Wikimedia Commons\n\nFont: Unispace", "boxSize", "2.5 * boxSize"));
+			centeredStringList.Add((fontDict["big"], "Credits", "0", "vw", "0.5 * boxSize"));
+			stringList.Add((fontDict["small"], "Sound Effects: Ultimate Sound FX Bundle\n\nSound effects obtained from https://www.zapsplat.com\n\nBackground Music: Very Sad Cello Music by Sam Example\n\nChesspieces: Wikimedia Commons\n\nFont: Unispace", "boxSize", "2.5 * boxSize"));
 			buttonList.Add(buttonDict["BackButton"]);
 			rectangleList.Add((icon, "0", "vw", "0", "vh", new Color(20, 20, 20, 20)));
 
-			GameState credits2 = new GameState(buttonList, stringList4, stringList3, null, rectangleList, null, null, null);
+			GameState credits2 = new GameState(buttonList, stringList, centeredStringList, null, rectangleList, null, null, null);
 
 			screensDict.Add("credits2", credits2);
 
-			List<(SpriteFont, string, string, string, string)> stringList5 = new List<(SpriteFont, string, string, string, string)>();
+			centeredStringList = new List<(SpriteFont, string, string, string, string)>();
 			List<(Button, string, string, float)> buttonTupleList = new List<(Button, string, string, float)>();
 
-			stringList5.Add((fontDict["big"], "Pause", "0", "vw", "0.5 * boxSize"));
+			centeredStringList.Add((fontDict["big"], "Pause", "0", "vw", "0.5 * boxSize"));
 
 			buttonTupleList.Add((buttonDict["GamePauseResumeButton"], "0", "vw", 1f));
 			buttonTupleList.Add((buttonDict["GamePauseOptionsButton"], "0", "vw", 1f));
 			buttonTupleList.Add((buttonDict["GamePauseMainMenuButton"], "0", "vw", 0.8f));
 
-			GameState gamePause = new GameState(null, null, stringList5, null, null, buttonTupleList, null, null);
+			GameState gamePause = new GameState(null, null, centeredStringList, null, null, buttonTupleList, null, null);
 
 			screensDict.Add("gamePause", gamePause);
 
 			List<(Texture2D, string, string, string, string, Color)> texturesList = new List<(Texture2D, string, string, string, string, Color)>();
-			List<(SpriteFont, string, string, string, string)> stringList7 = new List<(SpriteFont, string, string, string, string)>();
-			List<(Button, string, string, float)> buttonTupleList1 = new List<(Button, string, string, float)>();
+			centeredStringList = new List<(SpriteFont, string, string, string, string)>();
+			buttonTupleList = new List<(Button, string, string, float)>();
 			List<(SpriteFont, string, string, string, string, string)> sliderList = new List<(SpriteFont, string, string, string, string, string)>();
 
 			texturesList.Add((icon, "0", "vw", "0", "vh", new Color(20, 20, 20, 20)));
-			stringList7.Add((fontDict["big"], "Options", "0", "vw", "0.5 * boxSize"));
-			buttonTupleList1.Add((buttonDict["OptionMusicSoundPlus"], "5 * vw / 6", "vw", 1f));
-			buttonTupleList1.Add((buttonDict["OptionSFXPlus"], "5 * vw / 6", "vw", 1f));
-			buttonTupleList1.Add((buttonDict["OptionMusicSoundMinus"], "2 * vw / 5", "vw", 1f));
-			buttonTupleList1.Add((buttonDict["OptionSFXMinus"], "2 * vw / 5", "vw", 1f));
+			centeredStringList.Add((fontDict["big"], "Options", "0", "vw", "0.5 * boxSize"));
+			buttonTupleList.Add((buttonDict["OptionMusicSoundPlus"], "5 * vw / 6", "vw", 1f));
+			buttonTupleList.Add((buttonDict["OptionSFXPlus"], "5 * vw / 6", "vw", 1f));
+			buttonTupleList.Add((buttonDict["OptionMusicSoundMinus"], "2 * vw / 5", "vw", 1f));
+			buttonTupleList.Add((buttonDict["OptionSFXMinus"], "2 * vw / 5", "vw", 1f));
 			sliderList.Add((fontDict["medium"], "gameVolume * 5", "3.7 * vw / 6", "vw", "3 * boxSize", "3.5 * boxSize"));
 			sliderList.Add((fontDict["medium"], "Game Sound", "2 * vw / 7", "vw / 4", "3 * boxSize", "3.5 * boxSize"));
 			sliderList.Add((fontDict["medium"], "sfxVolume * 10", "3.7 * vw / 6", "vw", "4.5 * boxSize", "5 * boxSize"));
 			sliderList.Add((fontDict["medium"], "Soundeffects", "2 * vw / 7", "vw / 4", "4.5 * boxSize", "5 * boxSize"));
 
-			GameState options = new GameState(null, null, stringList7, null, texturesList, buttonTupleList1, null, sliderList);
+			GameState options = new GameState(null, null, centeredStringList, null, texturesList, buttonTupleList, null, sliderList);
 
 			screensDict.Add("options", options);
 
@@ -311,7 +311,7 @@ namespace BlunderTimeCrossPlatform
 			}
 
 			chessboard.positions = chessboard.CalculateSquarePositions();
-			KeyboardState buttonPressed = Keyboard.GetState();
+			KeyboardState keyboardState = Keyboard.GetState();
 			MouseState mousePosition = Mouse.GetState();
 			if (goingIntoMenu)
 			{
@@ -328,7 +328,7 @@ namespace BlunderTimeCrossPlatform
 					currentScreen = Screens.menuPause;
 				}
 			}
-			if (buttonPressed.IsKeyDown(keyCooldownTupleArray[0].Item1) && keyCooldownTupleArray[0].Item2 <= 0)
+			if (keyboardState.IsKeyDown(keyCooldownTupleArray[0].Item1) && keyCooldownTupleArray[0].Item2 <= 0)
 			{
 				keyCooldownTupleArray[0].Item2 = KEY_COOLDOWN_LONG;
 				if (!isFullscreen)
@@ -350,7 +350,7 @@ namespace BlunderTimeCrossPlatform
 
 			leftMouseCooldown -= mousePosition.LeftButton == ButtonState.Released ? (int)gameTime.ElapsedGameTime.TotalMilliseconds : 0;
 
-			if (buttonPressed.IsKeyDown(keyCooldownTupleArray[1].Item1) && keyCooldownTupleArray[1].Item2 <= 0)
+			if (keyboardState.IsKeyDown(keyCooldownTupleArray[1].Item1) && keyCooldownTupleArray[1].Item2 <= 0)
 			{
 				if (isStalemate || isCheckmate)
 				{
@@ -361,7 +361,7 @@ namespace BlunderTimeCrossPlatform
 					}
 				}
 			}
-			if (buttonPressed.IsKeyDown(keyCooldownTupleArray[2].Item1) && keyCooldownTupleArray[2].Item2 <= 0)
+			if (keyboardState.IsKeyDown(keyCooldownTupleArray[2].Item1) && keyCooldownTupleArray[2].Item2 <= 0)
 			{
 				if (isStalemate || isCheckmate)
 				{
@@ -405,7 +405,7 @@ namespace BlunderTimeCrossPlatform
 					chessboard.whiteToMove = !chessboard.whiteToMove;
 				}
 			}
-			if (endOfTurn && buttonPressed.IsKeyDown(Keys.Space))
+			if (endOfTurn && keyboardState.IsKeyDown(Keys.Space))
 			{
 				endOfTurn = false;
 			}
@@ -419,8 +419,7 @@ namespace BlunderTimeCrossPlatform
 				if (gameLogicHelper.selectTurn)
 				{
 					// Pick random squares until they match the conditions for selecting
-					int max = squaresContainingPieces.Count;
-					chosenSquare = squaresContainingPieces[rnd.Next(max)];
+					chosenSquare = squaresContainingPieces[rnd.Next(squaresContainingPieces.Count)];
 				}
 				else
 				{
@@ -598,7 +597,7 @@ namespace BlunderTimeCrossPlatform
 						chessboard.DrawChessboard(gameLogicHelper.currentPiece, gameLogicHelper.legalSquares, gameLogicHelper.selectedSquare, gameLogicHelper.selectTurn, gameLogicHelper.someoneInCheck, checkCanBeStopped);
 						chessboard.DrawPiece(gameLogicHelper.legalSquares, chessboard.whiteToMove, textureDict);
 						int backButtonLeft = buttonDict["BackButton"].bounds.X;
-						int backButtonRright = backButtonLeft + buttonDict["BackButton"].bounds.Width;
+						int backButtonRight = backButtonLeft + buttonDict["BackButton"].bounds.Width;
 						if (gameLogicHelper.drawPawnPromotion)
 						{
 							chessboard.DrawPawnPromotion(gameLogicHelper.currentSquareForPromotion, chessboard.whiteToMove, ref gameLogicHelper.currentPiece, ref gameLogicHelper.drawPawnPromotion, ref gameLogicHelper.currentSquareForPromotion);
@@ -607,7 +606,7 @@ namespace BlunderTimeCrossPlatform
 						{
 							string checkString = isStalemate ? " Stalemate\n\nNobody wins" : "Checkmate";
 							SpriteFont font = fontDict["medium"];
-							Vector2 vector = new Vector2(GameLogicHelper.CenterHorizontally(backButtonLeft, backButtonRright, checkString, font, scale), vh / 2 - 2 * boxSize);
+							Vector2 vector = new Vector2(GameLogicHelper.CenterHorizontally(backButtonLeft, backButtonRight, checkString, font, scale), vh / 2 - 2 * boxSize);
 							_spriteBatch.DrawString(font, checkString, vector, Color.White, 0, new Vector2(0, 0), scale, SpriteEffects.None, 0);
 							font = fontDict["small"];
 							checkString = "Use the Left/Right Buttons";
@@ -747,7 +746,7 @@ namespace BlunderTimeCrossPlatform
 					isStalemate = true;
 				}
 			}
-			// Sofort Prepare next Turn
+			// Prepare next Turn at once
 			gameLogicHelper.selectTurn = true;
 			gameLogicHelper.selectedSquare = -1;
 			if (!gameLogicHelper.drawPawnPromotion)
