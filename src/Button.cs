@@ -59,14 +59,14 @@ namespace BlunderTimeCrossPlatform
         // Method to draw a button onto the spritebatch
         public void DrawButton(SpriteBatch _spriteBatch, float fontScale, int boxSize)
         {
-            MouseState mouseS = Mouse.GetState();
+            MouseState mouseState = Mouse.GetState();
             bounds = new Rectangle((int)(this.X * boxSize), (int)(this.Y * boxSize), (int)(this.Width * boxSize), (int)(this.Height * boxSize));
             Vector2 stringCenter = GameLogicHelper.FullCenter(bounds.X, bounds.X + bounds.Width, bounds.Y, bounds.Y + bounds.Height, text, font, fontScale);
             Color localButtonColor = buttonColor;
 
             Texture2D box = chessboard.CreateBox(bounds.Width, bounds.Height);
 
-            if (bounds.Contains(mouseS.Position))
+            if (bounds.Contains(mouseState.Position))
             {
                 if (action != BlunderTime.Screens.stateButton || option == BlunderTime.OptionButtons.toggleAi || option == BlunderTime.OptionButtons.openMenu)
                 {
@@ -124,7 +124,7 @@ namespace BlunderTimeCrossPlatform
                     BlunderTime.backgroundSound.Volume = 0.2f * BlunderTime.gameVolume;
                     break;
                 case BlunderTime.OptionButtons.toggleAi:
-                    BlunderTime.againstAI = BlunderTime.againstAI ? false : true;
+                    BlunderTime.againstAI = !BlunderTime.againstAI;
                     this.text = BlunderTime.againstAI ? " AI " : "Coop";
                     break;
                 case BlunderTime.OptionButtons.openMenu:

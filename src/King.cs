@@ -22,7 +22,7 @@ namespace BlunderTimeCrossPlatform
 			for(int i=0;i<legalArray.Length;i++)
 			{
 				square = currentSquare+legalArray[i];
-				if(TestOnBoard(square)&&SameColor(ID,currentBoard[square])&&square/8>=rank-1&&square/8<=rank+1&&square%8>=file-1&&square%8<=file+1)
+				if(TestOnBoard(square)&&EmptyOrOppositeColor(ID,currentBoard[square])&&square/8>=rank-1&&square/8<=rank+1&&square%8>=file-1&&square%8<=file+1)
 				{
 					legalSquares.Add(square);
 				}

@@ -16,17 +16,17 @@ namespace BlunderTimeCrossPlatform
 			legalSquares.Clear();
 			int row = currentSquare/8;
 			int col = currentSquare%8;
-			int startSquar;
+			int square;
 			for(int i=-1;i<=1;i+=2)
 			{
 				for(int j=0;j<movesCalculationArray.GetLength(0);j++)
 				{
-					startSquar = currentSquare-movesCalculationArray[j,0]*i;
-					if(TestOnBoard(startSquar)&&SameColor(ID, currentBoard[startSquar]))
+					square = currentSquare-movesCalculationArray[j,0]*i;
+					if(TestOnBoard(square)&&EmptyOrOppositeColor(ID, currentBoard[square]))
 					{
-						if(startSquar/8==row-movesCalculationArray[j,1]*i && startSquar%8==col-movesCalculationArray[j,2]*i)
+						if(square/8==row-movesCalculationArray[j,1]*i && square%8==col-movesCalculationArray[j,2]*i)
 						{
-							legalSquares.Add(currentSquare-movesCalculationArray[j,0]*i);
+							legalSquares.Add(square);
 						}
 					}
 				}

@@ -60,7 +60,7 @@ namespace BlunderTimeCrossPlatform
 		{
 			legalSquares.Clear();
 			int row = currentSquare / 8;
-			if (ID == 1 && currentSquare + 8 <= 63)
+			if (ID == 1 && currentSquare + 8 <= MAX_SQUARE)
 			{
 				if (currentBoard[currentSquare + 8] == 0)
 				{
@@ -70,11 +70,11 @@ namespace BlunderTimeCrossPlatform
 						legalSquares.Add(currentSquare + 16);
 					}
 				}
-				if (currentSquare + 7 <= 63 && currentBoard[currentSquare + 7] > 10 && ((currentSquare + 7) / 8) == (row + 1))
+				if (currentSquare + 7 <= MAX_SQUARE && currentBoard[currentSquare + 7] > 10 && ((currentSquare + 7) / 8) == (row + 1))
 				{
 					legalSquares.Add(currentSquare + 7);
 				}
-				if (currentSquare + 9 <= 63 && currentBoard[currentSquare + 9] > 10 && ((currentSquare + 9) / 8) == (row + 1))
+				if (currentSquare + 9 <= MAX_SQUARE && currentBoard[currentSquare + 9] > 10 && ((currentSquare + 9) / 8) == (row + 1))
 				{
 					legalSquares.Add(currentSquare + 9);
 				}

@@ -46,7 +46,7 @@ namespace BlunderTimeCrossPlatform
         /// <param name="pieceID">Piece ID</param>
         /// <param name="pieceIDonSquare">Piece ID from CurrentBoard</param>
         /// <returns>true if pieceIDonSquare is 0 or if pieceID and pieceIDonSquare are of opposite colors based on the ID convention (below 10 and above 10)</returns>
-        public static bool SameColor(int pieceID, int pieceIDonSquare)
+        public static bool EmptyOrOppositeColor(int pieceID, int pieceIDonSquare)
         {
             if (pieceIDonSquare == 0 || ((pieceID > 10 && pieceIDonSquare < 10 && pieceIDonSquare > 0) || (pieceID < 10 && pieceIDonSquare > 10)))
             {
@@ -109,11 +109,11 @@ namespace BlunderTimeCrossPlatform
         {
             //remainders of currentSquare and 8 and the two squares labeled testSquare1 and testSquare2
             //these variables are needed to make sure we don't run off the side of the board as we calculate
-            int rowRemainder = (this.currentSquare % 8);
+            int column = (this.currentSquare % 8);
             int testSquare1 = this.currentSquare - (9) * loopIndex;
             int testSquare2 = this.currentSquare + (7) * loopIndex;
             //if we aren't blocked in the direction of the currentSquare - -9, not the same square, etc...
-            if (!blockedFirst && testSquare1 != this.currentSquare && TestOnBoard(testSquare1) && testSquare1 % 8 == rowRemainder - loopIndex)
+            if (!blockedFirst && testSquare1 != this.currentSquare && TestOnBoard(testSquare1) && testSquare1 % 8 == column - loopIndex)
             {
                 //if the test square is 0, it is open
                 if (currentBoard[testSquare1] == 0)
@@ -122,7 +122,7 @@ namespace BlunderTimeCrossPlatform
                 } //blockedFirst not set to true as we can go further
                 else //square is occupied, so either attack or blocked
                 {
-                    if (SameColor(this.ID, currentBoard[testSquare1]))
+                    if (EmptyOrOppositeColor(this.ID, currentBoard[testSquare1]))
                     {
                         legalSquares.Add(testSquare1);//still a legal move as we need to see if piece is defended
                         blockedFirst = true; //though a legal square, we can't go past this square
@@ -134,7 +134,7 @@ namespace BlunderTimeCrossPlatform
                 }
             }
             //if we aren't blocked in the direction of the currentSquare - +7, not the same square, etc...
-            if (!blockedSecond && testSquare2 != this.currentSquare && TestOnBoard(testSquare2) && testSquare2 % 8 == rowRemainder - loopIndex)
+            if (!blockedSecond && testSquare2 != this.currentSquare && TestOnBoard(testSquare2) && testSquare2 % 8 == column - loopIndex)
             {
                 //if the test square is 0, it is open
                 if (currentBoard[testSquare2] == 0)
@@ -143,7 +143,7 @@ namespace BlunderTimeCrossPlatform
                 } //blockedSecond not set to true as we can go further
                 else //square is occupied, so either attack or blocked
                 {
-                    if (SameColor(this.ID, currentBoard[testSquare2]))
+                    if (EmptyOrOppositeColor(this.ID, currentBoard[testSquare2]))
                     {
                         legalSquares.Add(testSquare2);//still a legal move as we need to see if piece is defended
                         blockedSecond = true; //though a legal square, we can't go past this square
@@ -158,16 +158,16 @@ namespace BlunderTimeCrossPlatform
 
         private void CalcStraights(int loopIndex, int[] currentBoard, ref bool blockedFirst, ref bool blockedSecond)
         {
-            //remainders used to keep from running off squares horizontally or vertically
-            int colRemainder = this.currentSquare / 8;
-            int rowRemainder = (this.currentSquare % 8);
+            //row and column used to keep from running off squares horizontally or vertically
+            int row = this.currentSquare / 8;
+            int column = (this.currentSquare % 8);
 
             //test squares one and two analyze horizontal and vertical
             int testSquare1 = this.currentSquare + (loopIndex);
             int testSquare2 = this.currentSquare + (8) * loopIndex;
 
             //if we aren't blocked in the direction of the currentSquare - +1, not the same square, etc...
-            if (!blockedFirst && testSquare1 != this.currentSquare && TestOnBoard(testSquare1) && testSquare1 / 8 == colRemainder)
+            if (!blockedFirst && testSquare1 != this.currentSquare && TestOnBoard(testSquare1) && testSquare1 / 8 == row)
             {
                 //if the test square is 0, it is open
                 if (currentBoard[testSquare1] == 0)
@@ -176,7 +176,7 @@ namespace BlunderTimeCrossPlatform
                 } //blockedFirst not set to true as we can go further
                 else //square is occupied, so either attack or blocked
                 {
-                    if (SameColor(this.ID, currentBoard[testSquare1]))
+                    if (EmptyOrOppositeColor(this.ID, currentBoard[testSquare1]))
                     {
                         legalSquares.Add(testSquare1);//still a legal move as we need to see if piece is defended
                         blockedFirst = true; //though a legal square, we can't go past this square
@@ -189,7 +189,7 @@ namespace BlunderTimeCrossPlatform
             }
 
             //if we aren't blocked in the direction of the currentSquare - +8, not the same square, etc...
-            if (!blockedSecond && testSquare2 != this.currentSquare && TestOnBoard(testSquare2) && testSquare2 % 8 == rowRemainder)
+            if (!blockedSecond && testSquare2 != this.currentSquare && TestOnBoard(testSquare2) && testSquare2 % 8 == column)
             {
                 //if the test square is 0, it is open
                 if (currentBoard[testSquare2] == 0)
@@ -198,7 +198,7 @@ namespace BlunderTimeCrossPlatform
                 } //blockedSecond not set to true as we can go further
                 else //square is occupied, so either attack or blocked
                 {
-                    if (SameColor(this.ID, currentBoard[testSquare2]))
+                    if (EmptyOrOppositeColor(this.ID, currentBoard[testSquare2]))
                     {
                         legalSquares.Add(testSquare2);//still a legal move as we need to see if piece is defended
                         blockedSecond = true; //though a legal square, we can't go past this square
